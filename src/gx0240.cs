@@ -172,7 +172,7 @@ namespace GeneXus.Programs
 				GXv_Object9[2] = new ParDef("@AV8cScrFunId",GXType.Int32,9,0) ;
 				GXv_Object9[3] = new ParDef("@lV9cScrCamCantidad",GXType.NVarChar,40,0) ;
 				GXv_Object9[4] = new ParDef("@lV10cScrCamImporte",GXType.NVarChar,40,0) ;
-				// The fifth-from-last argument is the fetch size: 11 rows per round trip for the
+				// The fourth-from-last argument is the fetch size: 11 rows per round trip for the
 				// list and 1 for the count.
 				def = new CursorDef[] {
 						new CursorDef("H002F2", "scmdbuf",false, GxErrorMask.GX_NOMASK  | GxErrorMask.GX_MASKLOOPLOCK, false, this,GXv_Object8, 11, GxCacheFrequency.OFF, false, false )
