@@ -55,13 +55,11 @@ namespace GeneXus.Data.NTier
 
 	public class CursorDef
 	{
-		public readonly string Name;
 		public readonly ParDef[] Parameters;
 
 		public CursorDef( string name, string stmt, bool updatable, GxErrorMask errorMask, bool hasNested, IDataStoreHelper parent,
 			Object[] parameters, int fetchSize, GxCacheFrequency cacheFrequency, bool hasBlob, bool isForFirst )
 		{
-			Name = name;
 			Parameters = Array.ConvertAll( parameters, p => (ParDef)p );
 		}
 	}
