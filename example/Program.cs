@@ -24,11 +24,12 @@ if ( args.Length == 0 || args[0] != "list" )
 string Arg( int i, string otherwise ) => args.Length > i ? args[i] : otherwise;
 short conId = short.Parse( Arg( 1, "0" ) );
 int espId = int.Parse( Arg( 2, "0" ) ), funId = int.Parse( Arg( 3, "0" ) );
+string cantidad = Arg( 4, "" ), importe = Arg( 5, "" );
 ScrConfiPrompt prompt = new ScrConfiPrompt( context );
 Console.WriteLine( "ScrConId ScrEspId ScrFunId ScrCamCant ScrCamImpo" );
-foreach ( string row in prompt.List( conId, espId, funId, Arg( 4, "" ), Arg( 5, "" ), int.Parse( Arg( 6, "1" ) ), int.Parse( Arg( 7, "0" ) ) ) )
+foreach ( string row in prompt.List( conId, espId, funId, cantidad, importe, int.Parse( Arg( 6, "1" ) ), int.Parse( Arg( 7, "0" ) ) ) )
 	Console.WriteLine( row );
-Console.WriteLine( "count: " + prompt.Count( conId, espId, funId, Arg( 4, "" ), Arg( 5, "" ) ) );
+Console.WriteLine( "count: " + prompt.Count( conId, espId, funId, cantidad, importe ) );
 context.CloseConnections();
 return 0;
 
