@@ -90,12 +90,12 @@ namespace GeneXus.Programs
 		                                       int AV8cScrFunId )
 		{
 			System.Text.StringBuilder sWhereString = new System.Text.StringBuilder();
-			string scmdbuf2;
+			string scmdbuf;
 			short[] GXv_int6 = new short[5] ;
 			Object[] GXv_Object7 = new Object[2];
 			// NOLOCK reads uncommitted rows, so the count can differ from the list when writes
 			// happen between the two queries.
-			scmdbuf2 = "SELECT COUNT(*) FROM [ScrConfi] WITH (NOLOCK)" ;
+			scmdbuf = "SELECT COUNT(*) FROM [ScrConfi] WITH (NOLOCK)" ;
 			AddWhere(sWhereString, "([ScrConId] >= @AV6cScrConId and [ScrEspId] >= @AV7cScrEspId and [ScrFunId] >= @AV8cScrFunId)");
 			if ( ! String.IsNullOrEmpty(StringUtil.RTrim( AV9cScrCamCantidad)) )
 			{
@@ -114,8 +114,8 @@ namespace GeneXus.Programs
 			{
 				GXv_int6[4] = 1;
 			}
-			scmdbuf2 = scmdbuf2 + sWhereString;
-			GXv_Object7[0] = scmdbuf2;
+			scmdbuf = scmdbuf + sWhereString;
+			GXv_Object7[0] = scmdbuf;
 			GXv_Object7[1] = GXv_int6;
 			return GXv_Object7 ;
 		}
